@@ -12,15 +12,18 @@ namespace RMA.Rhino
 {
 	public class MRhinoViewport : IDisposable
 	{
+		// One display connection for the process, kept open as a host keeps it: the X
+		// server resets each time its last client leaves, and drops whoever connects then
+		static IntPtr m_display = XOpenDisplay(IntPtr.Zero);
+
 		Guid m_id = Guid.NewGuid();
 		int m_width, m_height;
-		IntPtr m_display, m_window, m_context;
+		IntPtr m_window, m_context;
 
 		public MRhinoViewport(int width, int height)
 		{
 			m_width = width;
 			m_height = height;
-			m_display = XOpenDisplay(IntPtr.Zero);
 			if(m_display == IntPtr.Zero)
 				throw new InvalidOperationException("No X display (run under xvfb-run -a)");
 
@@ -75,13 +78,12 @@ namespace RMA.Rhino
 			return bmp;
 		}
 
-		// Lets the context go from the calling thread, then frees it, the window and the display
+		// Lets the context go from the calling thread, then frees it and the window
 		public void Dispose()
 		{
 			glXMakeCurrent(m_display, IntPtr.Zero, IntPtr.Zero);
 			glXDestroyContext(m_display, m_context);
 			XDestroyWindow(m_display, m_window);
-			XCloseDisplay(m_display);
 		}
 
 		const int GL_PROJECTION = 0x1701, GL_MODELVIEW = 0x1700;
@@ -96,7 +98,6 @@ namespace RMA.Rhino
 			uint border_width, int depth, uint window_class, IntPtr visual, UIntPtr value_mask, long[] attributes);
 		[DllImport("libX11.so.6")] static extern int XDestroyWindow(IntPtr display, IntPtr window);
 		[DllImport("libX11.so.6")] static extern int XFree(IntPtr data);
-		[DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
 		[DllImport("libGL.so.1")] static extern IntPtr glXChooseVisual(IntPtr display, int screen, int[] attributes);
 		[DllImport("libGL.so.1")] static extern IntPtr glXCreateContext(IntPtr display, IntPtr visual_info, IntPtr share_list, bool direct);
 		[DllImport("libGL.so.1")] static extern bool glXMakeCurrent(IntPtr display, IntPtr drawable, IntPtr context);
