@@ -142,8 +142,7 @@ namespace CSharpOpenGL
 
 		public static IntPtr GetFunctionPointerForExtensionMethod(string name)
 		{
-			IntPtr res = wglGetProcAddress(name);
-			return res;
+			return wglGetProcAddress(name);
 		}
 
 		public static Delegate GetDelegateForExtensionMethod(string name, Type signature)
