@@ -140,13 +140,13 @@ namespace CSharpOpenGL
 
 		static Bitmap DrawCross(Color col)
 		{
-			Bitmap rtnBmp = new Bitmap(16, 16, PixelFormat.Format32bppArgb);
+			Bitmap rtnBmp = new Bitmap((int)m_tex_size, (int)m_tex_size, PixelFormat.Format32bppArgb);
 			Graphics rtnGraph = Graphics.FromImage(rtnBmp);
 			rtnGraph.Clear(Color.Transparent);
 			rtnGraph.SmoothingMode = SmoothingMode.HighQuality;
 			Pen pen = new Pen(col, 2.5f);
-			rtnGraph.DrawLine(pen, 4, 4, 16 - 4, 16 - 4);
-			rtnGraph.DrawLine(pen, 4, 16 - 4, 16 - 4, 4);
+			rtnGraph.DrawLine(pen, 4, 4, m_tex_size - 4, m_tex_size - 4);
+			rtnGraph.DrawLine(pen, 4, m_tex_size - 4, m_tex_size - 4, 4);
 			pen.Dispose();
 			rtnGraph.Dispose();
 
