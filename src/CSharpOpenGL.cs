@@ -201,9 +201,9 @@ namespace CSharpOpenGL
 			// If we havn't retreived the max size yet
 			if(m_max_point_size < 0f)
 			{
-				float[] sz2 = new float[1];
-				OGL.glGetFloatv(OGL.GL_POINT_SIZE_MAX, sz2);
-				m_max_point_size = sz2[0];
+				float[] max_size = new float[1];
+				OGL.glGetFloatv(OGL.GL_POINT_SIZE_MAX, max_size);
+				m_max_point_size = max_size[0];
 			}
 
 			if (new_point_size > m_max_point_size) 
